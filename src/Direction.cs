@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum Direction
+{
+	Undefined = 0,
+	Right = 1,
+	Left = 2,
+}
