@@ -15,6 +15,8 @@ public abstract class PlayTest
         Host.Reset();
     }
 
+    protected static readonly Vector3 Aside = new(5f, 0f, 0f);
+
     protected static GameObject Make(string name, Vector3 position, Transform parent = null)
     {
         var obj = new GameObject(name);
@@ -49,6 +51,15 @@ public abstract class PlayTest
         player.AddComponent<CapsuleCollider>();
         Make("Model", position, player.transform).AddComponent<Animator>();
         return player;
+    }
+
+    // A solid body that is not the player.
+    protected static GameObject Crate(Vector3 position)
+    {
+        var crate = Make("Crate", position);
+        crate.AddComponent<Rigidbody>();
+        crate.AddComponent<BoxCollider>();
+        return crate;
     }
 
     // A trigger volume of the given kind, one unit wide.

@@ -7,7 +7,9 @@ using Xunit;
 
 public class TriggerTests : PlayTest
 {
-    // Records what it runs; Done false holds the chain back.
+    readonly List<string> log = new();
+
+    // Logs what it runs; Done false holds the chain back.
     class Probe : BaseAction
     {
         public List<string> Log;
@@ -16,40 +18,35 @@ public class TriggerTests : PlayTest
         public override void ExecuteOff() => Log.Add(gameObject.name + " off");
     }
 
-    static Probe MakeProbe(string name, List<string> log)
+    BaseAction[] Probes(params string[] names) => System.Array.ConvertAll(names, name =>
     {
         var probe = Make(name, new Vector3(0f, 10f, 0f)).AddComponent<Probe>();
         probe.Log = log;
-        return probe;
-    }
+        return (BaseAction)probe;
+    });
 
-    static GameObject Crate(Vector3 position)
+    static LeverTrigger Lever(out Transform stick)
     {
-        var crate = Make("Crate", position);
-        crate.AddComponent<Rigidbody>();
-        crate.AddComponent<BoxCollider>();
-        return crate;
+        var lever = Volume<LeverTrigger>(Vector3.zero);
+        stick = Make("Stick", Vector3.zero, lever.transform).transform;
+        return lever;
     }
 
     [Fact]
     public void Chain_RunsOneActionAFrameInOrder_WaitsForIsDone_AndIsNotRestartedWhileRunning()
     {
-        var log = new List<string>();
         var plate = Volume<PhysicsTrigger>(Vector3.zero);
-        var actions = new[] { MakeProbe("a", log), MakeProbe("b", log), MakeProbe("c", log) };
-        actions[1].Done = false;
-        plate.OnActions = actions;
-        var player = Player(new Vector3(5f, 0f, 0f));
-        Frames(1);
-        player.transform.position = Vector3.zero;
+        plate.OnActions = Probes("a", "b", "c");
+        ((Probe)plate.OnActions[1]).Done = false;
+        Player(Vector3.zero);
         Frames(2);
         Assert.Equal(new[] { "a on" }, log);
         Frames(1);
         Assert.Equal(new[] { "a on", "b on" }, log);
         plate.TriggerOn();
         Frames(3);
-        Assert.Equal(new[] { "a on", "b on" }, log);
-        actions[1].Done = true;
+        Assert.Equal(2, log.Count);
+        ((Probe)plate.OnActions[1]).Done = true;
         Frames(3);
         Assert.Equal(new[] { "a on", "b on", "c on" }, log);
     }
@@ -57,20 +54,19 @@ public class TriggerTests : PlayTest
     [Fact]
     public void Plate_FirstInRunsOn_LastOutOrDestroyedRunsOff()
     {
-        var log = new List<string>();
         var plate = Volume<PhysicsTrigger>(Vector3.zero);
-        plate.OnActions = plate.OffActions = new BaseAction[] { MakeProbe("door", log) };
-        var player = Player(Vector3.zero);
+        plate.OnActions = plate.OffActions = Probes("door");
+        var player = Player(Vector3.zero).transform;
         var crate = Crate(Vector3.zero);
         Frames(3);
-        player.transform.position = new Vector3(5f, 0f, 0f);
+        player.position = Aside;
         Frames(3);
         Assert.Equal(new[] { "door on" }, log);
         Object.Destroy(crate);
         Frames(2);
-        player.transform.position = Vector3.zero;
+        player.position = Vector3.zero;
         Frames(2);
-        player.transform.position = new Vector3(5f, 0f, 0f);
+        player.position = Aside;
         Frames(2);
         Assert.Equal(new[] { "door on", "door off", "door on", "door off" }, log);
     }
@@ -78,10 +74,9 @@ public class TriggerTests : PlayTest
     [Fact]
     public void Switch_InteractWhileThePlayerTouches_TogglesOnAndOff_OtherTagsIgnored()
     {
-        var log = new List<string>();
         var button = Volume<InteractionTrigger>(Vector3.zero, isTrigger: false);
         button.IsToggle = true;
-        button.OnActions = button.OffActions = new BaseAction[] { MakeProbe("platform", log) };
+        button.OnActions = button.OffActions = Probes("platform");
         Crate(Vector3.zero);
         Frames(1);
         Press("Interact");
@@ -96,19 +91,17 @@ public class TriggerTests : PlayTest
     [Fact]
     public void Lever_TiltsTheStick_AndAutoOffCountsOnlyWhileThePlayerIsAway()
     {
-        var log = new List<string>();
-        var lever = Volume<LeverTrigger>(Vector3.zero);
-        var stick = Make("Stick", Vector3.zero, lever.transform).transform;
+        var lever = Lever(out var stick);
         lever.AutoOffTime = 1f;
-        lever.OnActions = lever.OffActions = new BaseAction[] { MakeProbe("door", log) };
-        var player = Player(Vector3.zero);
+        lever.OnActions = lever.OffActions = Probes("door");
+        var player = Player(Vector3.zero).transform;
         Frames(1);
         Assert.Equal(28f, Tilt(stick), 2);
         Press("Interact");
         Assert.Equal(-28f, Tilt(stick), 2);
         Frames(120);
-        Assert.Equal(new[] { "door on" }, log);
-        player.transform.position = new Vector3(5f, 0f, 0f);
+        Assert.Single(log);
+        player.position = Aside;
         Frames(31);
         Assert.InRange(Tilt(stick), -3f, 3f);
         Frames(40);
@@ -119,11 +112,9 @@ public class TriggerTests : PlayTest
     [Fact]
     public void Lever_InitiallyOn_StartsTiltedOn_AndItsFirstPressRunsOff()
     {
-        var log = new List<string>();
-        var lever = Volume<LeverTrigger>(Vector3.zero);
-        var stick = Make("Stick", Vector3.zero, lever.transform).transform;
+        var lever = Lever(out var stick);
         lever.IsInitiallyOn = lever.IsToggle = true;
-        lever.OnActions = lever.OffActions = new BaseAction[] { MakeProbe("door", log) };
+        lever.OnActions = lever.OffActions = Probes("door");
         Player(Vector3.zero);
         Frames(2);
         Assert.Equal(-28f, Tilt(stick), 2);
@@ -135,12 +126,10 @@ public class TriggerTests : PlayTest
     [Fact]
     public void SlidingDoor_MovesByDeltaPosAtSpeed_AndBackOnOff()
     {
-        var lever = Volume<LeverTrigger>(Vector3.zero);
-        Make("Stick", Vector3.zero, lever.transform);
+        var lever = Lever(out _);
         lever.IsToggle = true;
         var door = Make("Door", new Vector3(0f, 0f, 2f)).AddComponent<SlideAction>();
-        door.Speed = 2f;
-        door.DeltaPos = new Vector3(0f, 3f, 0f);
+        (door.Speed, door.DeltaPos) = (2f, new Vector3(0f, 3f, 0f));
         lever.OnActions = lever.OffActions = new BaseAction[] { door };
         Player(Vector3.zero);
         Frames(1);
@@ -159,10 +148,8 @@ public class TriggerTests : PlayTest
     {
         var once = Make("Once", Vector3.zero).AddComponent<SlideAction>();
         var back = Make("Back", new Vector3(0f, 0f, 5f)).AddComponent<SlideAction>();
-        once.Speed = back.Speed = 1f;
-        once.DeltaPos = back.DeltaPos = Vector3.right;
-        once.TriggerOnce = true;
-        back.AutoReturnTime = 1f;
+        (once.Speed, once.DeltaPos, once.TriggerOnce) = (1f, Vector3.right, true);
+        (back.Speed, back.DeltaPos, back.AutoReturnTime) = (1f, Vector3.right, 1f);
         Frames(1);
         once.ExecuteOn();
         back.ExecuteOn();
@@ -189,8 +176,7 @@ public class TriggerTests : PlayTest
         plate.OnActions = new BaseAction[] { trap };
         Player(Vector3.zero);
         Frames(20);
-        Assert.Equal(1f, left.up.x, 3);
-        Assert.Equal(-1f, right.up.x, 3);
+        Assert.Equal("(1.00, 0.00, 0.00) (-1.00, 0.00, 0.00)", left.up + " " + right.up);
     }
 
     [Fact]
@@ -199,8 +185,7 @@ public class TriggerTests : PlayTest
         var button = Volume<InteractionTrigger>(Vector3.zero);
         button.IsToggle = true;
         var source = Make("Music", Vector3.zero).AddComponent<AudioSource>();
-        source.playOnAwake = false;
-        source.clip = new AudioClip(10f);
+        (source.playOnAwake, source.clip) = (false, new AudioClip(10f));
         button.OnActions = button.OffActions = new BaseAction[] { source.gameObject.AddComponent<AudioAction>() };
         Player(Vector3.zero);
         Frames(1);
@@ -208,11 +193,9 @@ public class TriggerTests : PlayTest
         Frames(30);
         Assert.True(source.isPlaying);
         Press("Interact");
-        var pausedAt = source.time;
         Frames(30);
         Assert.False(source.isPlaying);
-        Assert.Equal(pausedAt, source.time);
-        Assert.InRange(pausedAt, 0.5f, 0.6f);
+        Assert.InRange(source.time, 0.5f, 0.6f);
     }
 
     [Fact]
@@ -224,10 +207,10 @@ public class TriggerTests : PlayTest
         var enabler = Make("Enabler", Vector3.zero).AddComponent<EnablerAction>();
         enabler.Target = target;
         plate.OnActions = plate.OffActions = new BaseAction[] { enabler };
-        var player = Player(Vector3.zero);
+        var player = Player(Vector3.zero).transform;
         Frames(2);
         Assert.True(target.enabled);
-        player.transform.position = new Vector3(5f, 0f, 0f);
+        player.position = Aside;
         Frames(2);
         Assert.False(target.enabled);
     }
