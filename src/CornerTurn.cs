@@ -67,9 +67,9 @@ public class CornerTurn : MonoBehaviour
 
             var playerRigid = other.GetComponentInParent<Rigidbody>();
 
-            var angle = lastDir == Direction.Right ? 90f : -90f;
-            // Rotates the current velocity a quarter turn about the vertical axis, opposite in
-            // sign to the player's own turn.
+            var angle = lastDir == Direction.Right ? -90f : 90f;
+            // Rotates the current velocity a quarter turn about the vertical axis, the same way as
+            // the player's own turn, so it keeps pointing along the player's right axis.
             playerRigid.velocity = Quaternion.Euler(0f, angle, 0f) * playerRigid.velocity;
         }
     }
