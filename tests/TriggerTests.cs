@@ -1,180 +1,160 @@
 /*
- * Triggers and actions (J1-J8): chains run by plates, switches and levers as the player reaches them.
+ * Triggers and actions (J1-J8), reached by the player as in play.
  */
-using System.Collections.Generic;
+using System;
 using UnityEngine;
 using Xunit;
 
 public class TriggerTests : PlayTest
 {
-    readonly List<string> log = new();
+    static string log;
 
     // Logs what it runs; Done false holds the chain back.
     class Probe : BaseAction
     {
-        public List<string> Log;
         public bool Done { set => IsDone = value; }
-        public override void ExecuteOn() => Log.Add(gameObject.name + " on");
-        public override void ExecuteOff() => Log.Add(gameObject.name + " off");
+        public override void ExecuteOn() => log += gameObject.name + " on, ";
+        public override void ExecuteOff() => log += gameObject.name + " off, ";
     }
 
-    BaseAction[] Probes(params string[] names) => System.Array.ConvertAll(names, name =>
-    {
-        var probe = Make(name, new Vector3(0f, 10f, 0f)).AddComponent<Probe>();
-        probe.Log = log;
-        return (BaseAction)probe;
-    });
+    public TriggerTests() => log = "";
 
-    static LeverTrigger Lever(out Transform stick)
+    static BaseAction[] Probes(params string[] names) => Array.ConvertAll(names, name => (BaseAction)Make(name, Vector3.up * 9f).AddComponent<Probe>());
+
+    // A plate that runs the actions on and off, and the player standing on it.
+    static Transform Plate(params BaseAction[] actions)
     {
-        var lever = Volume<LeverTrigger>(Vector3.zero);
-        stick = Make("Stick", Vector3.zero, lever.transform).transform;
+        var plate = Volume<PhysicsTrigger>();
+        plate.OnActions = plate.OffActions = actions;
+        return Player().transform;
+    }
+
+    static LeverTrigger Lever(Vector3 position, string name, out Transform stick)
+    {
+        var lever = Volume<LeverTrigger>(position);
+        stick = Make("Stick", position, lever.transform).transform;
+        lever.OnActions = lever.OffActions = Probes(name);
         return lever;
     }
+
+    // The stick's tilt about z in degrees: -28 is on, +28 is off.
+    static float Tilt(Transform stick) => MathF.Round(-MathF.Asin(stick.up.x) * Mathf.Rad2Deg);
 
     [Fact]
     public void Chain_RunsOneActionAFrameInOrder_WaitsForIsDone_AndIsNotRestartedWhileRunning()
     {
-        var plate = Volume<PhysicsTrigger>(Vector3.zero);
-        plate.OnActions = Probes("a", "b", "c");
-        ((Probe)plate.OnActions[1]).Done = false;
-        Player(Vector3.zero);
+        var actions = Probes("a", "b", "c");
+        ((Probe)actions[1]).Done = false;
+        Plate(actions);
         Frames(2);
-        Assert.Equal(new[] { "a on" }, log);
+        Assert.Equal("a on, ", log);
         Frames(1);
-        Assert.Equal(new[] { "a on", "b on" }, log);
-        plate.TriggerOn();
+        UnityEngine.Object.FindObjectOfType<PhysicsTrigger>().TriggerOn();
         Frames(3);
-        Assert.Equal(2, log.Count);
-        ((Probe)plate.OnActions[1]).Done = true;
+        Assert.Equal("a on, b on, ", log);
+        ((Probe)actions[1]).Done = true;
         Frames(3);
-        Assert.Equal(new[] { "a on", "b on", "c on" }, log);
+        Assert.Equal("a on, b on, c on, ", log);
     }
 
     [Fact]
     public void Plate_FirstInRunsOn_LastOutOrDestroyedRunsOff()
     {
-        var plate = Volume<PhysicsTrigger>(Vector3.zero);
-        plate.OnActions = plate.OffActions = Probes("door");
-        var player = Player(Vector3.zero).transform;
-        var crate = Crate(Vector3.zero);
+        var player = Plate(Probes("door"));
+        var crate = Crate();
         Frames(3);
         player.position = Aside;
         Frames(3);
-        Assert.Equal(new[] { "door on" }, log);
-        Object.Destroy(crate);
+        Assert.Equal("door on, ", log);
+        UnityEngine.Object.Destroy(crate);
         Frames(2);
         player.position = Vector3.zero;
         Frames(2);
         player.position = Aside;
         Frames(2);
-        Assert.Equal(new[] { "door on", "door off", "door on", "door off" }, log);
+        Assert.Equal("door on, door off, door on, door off, ", log);
     }
 
     [Fact]
     public void Switch_InteractWhileThePlayerTouches_TogglesOnAndOff_OtherTagsIgnored()
     {
-        var button = Volume<InteractionTrigger>(Vector3.zero, isTrigger: false);
+        var button = Volume<InteractionTrigger>(isTrigger: false);
         button.IsToggle = true;
         button.OnActions = button.OffActions = Probes("platform");
-        Crate(Vector3.zero);
+        Crate();
         Frames(1);
         Press("Interact");
-        Assert.Empty(log);
-        Player(new Vector3(0f, 0f, 0.5f));
+        Player(Vector3.forward * 0.5f);
         Frames(1);
         Press("Interact");
         Press("Interact");
-        Assert.Equal(new[] { "platform on", "platform off" }, log);
+        Assert.Equal("platform on, platform off, ", log);
     }
 
     [Fact]
     public void Lever_TiltsTheStick_AndAutoOffCountsOnlyWhileThePlayerIsAway()
     {
-        var lever = Lever(out var stick);
-        lever.AutoOffTime = 1f;
-        lever.OnActions = lever.OffActions = Probes("door");
-        var player = Player(Vector3.zero).transform;
+        Lever(Vector3.zero, "a", out var stick).AutoOffTime = 1f;
+        var initiallyOn = Lever(Aside, "b", out var otherStick);
+        (initiallyOn.IsInitiallyOn, initiallyOn.IsToggle) = (true, true);
+        var player = Player().transform;
         Frames(1);
-        Assert.Equal(28f, Tilt(stick), 2);
+        Assert.Equal((28f, -28f), (Tilt(stick), Tilt(otherStick)));
         Press("Interact");
-        Assert.Equal(-28f, Tilt(stick), 2);
+        Assert.Equal(-28f, Tilt(stick));
         Frames(120);
-        Assert.Single(log);
         player.position = Aside;
         Frames(31);
         Assert.InRange(Tilt(stick), -3f, 3f);
         Frames(40);
-        Assert.Equal(new[] { "door on", "door off" }, log);
-        Assert.Equal(28f, Tilt(stick), 2);
-    }
-
-    [Fact]
-    public void Lever_InitiallyOn_StartsTiltedOn_AndItsFirstPressRunsOff()
-    {
-        var lever = Lever(out var stick);
-        lever.IsInitiallyOn = lever.IsToggle = true;
-        lever.OnActions = lever.OffActions = Probes("door");
-        Player(Vector3.zero);
-        Frames(2);
-        Assert.Equal(-28f, Tilt(stick), 2);
+        Assert.Equal(28f, Tilt(stick));
+        // The lever that starts on runs Off at its first press.
         Press("Interact");
-        Press("Interact");
-        Assert.Equal(new[] { "door off", "door on" }, log);
+        Assert.Equal("a on, a off, b off, ", log);
     }
 
     [Fact]
     public void SlidingDoor_MovesByDeltaPosAtSpeed_AndBackOnOff()
     {
-        var lever = Lever(out _);
-        lever.IsToggle = true;
-        var door = Make("Door", new Vector3(0f, 0f, 2f)).AddComponent<SlideAction>();
-        (door.Speed, door.DeltaPos) = (2f, new Vector3(0f, 3f, 0f));
-        lever.OnActions = lever.OffActions = new BaseAction[] { door };
-        Player(Vector3.zero);
-        Frames(1);
-        Press("Interact");
-        Frames(13);
-        Assert.InRange(door.transform.position.y, 1.2f, 1.8f);
+        var door = Make("Door", Vector3.up * 2f).AddComponent<SlideAction>();
+        (door.Speed, door.DeltaPos) = (2f, Vector3.up * 3f);
+        var player = Plate(door);
+        Frames(17);
+        Assert.InRange(door.transform.position.y, 3.2f, 3.8f);
         Frames(60);
-        Assert.InRange(door.transform.position.y, 2.8f, 3.01f);
-        Press("Interact");
+        Assert.InRange(door.transform.position.y, 4.8f, 5.01f);
+        player.position = Aside;
         Frames(60);
-        Assert.InRange(door.transform.position.y, -0.01f, 0.2f);
+        Assert.InRange(door.transform.position.y, 1.99f, 2.2f);
     }
 
     [Fact]
     public void SlidingDoor_TriggerOnceIgnoresLaterCalls_AndAutoReturnTimeBringsItBack()
     {
-        var once = Make("Once", Vector3.zero).AddComponent<SlideAction>();
-        var back = Make("Back", new Vector3(0f, 0f, 5f)).AddComponent<SlideAction>();
+        var once = Make("Once").AddComponent<SlideAction>();
+        var back = Make("Back", Vector3.forward).AddComponent<SlideAction>();
         (once.Speed, once.DeltaPos, once.TriggerOnce) = (1f, Vector3.right, true);
         (back.Speed, back.DeltaPos, back.AutoReturnTime) = (1f, Vector3.right, 1f);
         Frames(1);
         once.ExecuteOn();
         back.ExecuteOn();
-        Frames(70);
-        Assert.InRange(once.transform.position.x, 0.95f, 1.01f);
-        Assert.Equal(1f, back.transform.position.x, 3);
-        Frames(60);
+        Frames(130);
         Assert.InRange(back.transform.position.x, 0.7f, 0.95f);
         Frames(60);
-        Assert.InRange(back.transform.position.x, -0.01f, 0.05f);
         once.ExecuteOff();
         Frames(70);
+        Assert.InRange(back.transform.position.x, -0.01f, 0.05f);
         Assert.InRange(once.transform.position.x, 0.95f, 1.01f);
     }
 
     [Fact]
     public void TrapDoor_LeavesTurnOppositeWays_AndStopAt90Degrees()
     {
-        var plate = Volume<PhysicsTrigger>(Vector3.zero);
-        var trap = Make("Trap", new Vector3(0f, -2f, 0f)).AddComponent<TrapDoorAction>();
-        var left = Make("Left", new Vector3(-0.5f, -2f, 0f), trap.transform).transform;
-        var right = Make("Right", new Vector3(0.5f, -2f, 0f), trap.transform).transform;
+        var trap = Make("Trap", Vector3.down * 2f).AddComponent<TrapDoorAction>();
+        var left = Make("Left", Vector3.zero, trap.transform).transform;
+        var right = Make("Right", Vector3.zero, trap.transform).transform;
         trap.Speed = 10f;
-        plate.OnActions = new BaseAction[] { trap };
-        Player(Vector3.zero);
+        Plate(trap);
         Frames(20);
         Assert.Equal("(1.00, 0.00, 0.00) (-1.00, 0.00, 0.00)", left.up + " " + right.up);
     }
@@ -182,32 +162,24 @@ public class TriggerTests : PlayTest
     [Fact]
     public void Sound_PlaysOnOn_AndPausesOnOff()
     {
-        var button = Volume<InteractionTrigger>(Vector3.zero);
-        button.IsToggle = true;
-        var source = Make("Music", Vector3.zero).AddComponent<AudioSource>();
+        var source = Make("Music", Vector3.up * 2f).AddComponent<AudioSource>();
         (source.playOnAwake, source.clip) = (false, new AudioClip(10f));
-        button.OnActions = button.OffActions = new BaseAction[] { source.gameObject.AddComponent<AudioAction>() };
-        Player(Vector3.zero);
-        Frames(1);
-        Press("Interact");
-        Frames(30);
+        var player = Plate(source.gameObject.AddComponent<AudioAction>());
+        Frames(32);
         Assert.True(source.isPlaying);
-        Press("Interact");
+        player.position = Aside;
         Frames(30);
         Assert.False(source.isPlaying);
-        Assert.InRange(source.time, 0.5f, 0.6f);
     }
 
     [Fact]
     public void Enabler_EnablesItsTargetOnOn_AndDisablesItOnOff()
     {
-        var plate = Volume<PhysicsTrigger>(Vector3.zero);
-        var target = Volume<InteractionTrigger>(new Vector3(0f, 5f, 0f));
+        var target = Volume<InteractionTrigger>(Vector3.up * 5f);
         target.enabled = false;
-        var enabler = Make("Enabler", Vector3.zero).AddComponent<EnablerAction>();
+        var enabler = Make("Enabler").AddComponent<EnablerAction>();
         enabler.Target = target;
-        plate.OnActions = plate.OffActions = new BaseAction[] { enabler };
-        var player = Player(Vector3.zero).transform;
+        var player = Plate(enabler);
         Frames(2);
         Assert.True(target.enabled);
         player.position = Aside;

@@ -1,6 +1,5 @@
 /*
- * Plain stand-in for the Unity engine (not Unity itself): vectors, rotations, matrices, colours and
- * random numbers, with Unity's conventions (Euler angles applied z, then x, then y).
+ * Plain stand-in for the Unity engine: vectors, rotations, matrices, colours, random numbers.
  */
 using System;
 using N = System.Numerics;
@@ -34,14 +33,12 @@ public struct Vector3
     public static Vector3 operator +(Vector3 a, Vector3 b) => new(a.x + b.x, a.y + b.y, a.z + b.z);
     public static Vector3 operator -(Vector3 a, Vector3 b) => new(a.x - b.x, a.y - b.y, a.z - b.z);
     public static Vector3 operator *(Vector3 a, float d) => new(a.x * d, a.y * d, a.z * d);
-    public static Vector3 operator *(float d, Vector3 a) => a * d;
     public static Vector3 operator /(Vector3 a, float d) => a * (1f / d);
 
     public static Vector3 Scale(Vector3 a, Vector3 b) => new(a.x * b.x, a.y * b.y, a.z * b.z);
     public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => a + (b - a) * Mathf.Clamp01(t);
     public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
 
-    // In degrees; 0 when either vector is zero.
     public static float Angle(Vector3 from, Vector3 to)
     {
         var lengths = from.magnitude * to.magnitude;
@@ -113,7 +110,6 @@ public static class Mathf
     public const float Deg2Rad = MathF.PI / 180f;
     public const float Rad2Deg = 180f / MathF.PI;
 
-    // Halves round to even.
     public static int RoundToInt(float f) => (int)Math.Round(f);
     public static float Clamp01(float value) => Math.Clamp(value, 0f, 1f);
     public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
@@ -140,6 +136,5 @@ public static class Random
 {
     static readonly System.Random generator = new();
 
-    // The maximum is excluded.
     public static int Range(int min, int max) => generator.Next(min, max);
 }

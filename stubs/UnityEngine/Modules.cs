@@ -1,6 +1,5 @@
 /*
- * Plain stand-in for the Unity engine (not Unity itself): the UI, audio mixer, event system and
- * scene modules, as far as the scripts use them. The host (Host.cs) builds each loaded scene.
+ * Plain stand-in for the Unity engine: the UI, audio mixer, event system and scene modules.
  */
 using System;
 using System.Collections.Generic;
@@ -69,7 +68,7 @@ namespace UnityEngine.SceneManagement
             if (index >= 0 && index < Host.BuildList.Count)
                 Host.pendingScene = index;
             else
-                Console.Error.WriteLine($"Scene '{scene}' couldn't be loaded: it is not in the build list.");
+                Console.Error.WriteLine($"Scene '{scene}' is not in the build list.");
         }
     }
 }

@@ -1,6 +1,5 @@
 /*
- * Plain stand-in for the Unity engine (not Unity itself): objects, game objects, components and
- * transforms, only as far as the game's scripts use them.
+ * Plain stand-in for the Unity engine: objects, game objects, components and transforms.
  */
 using System;
 using System.Collections.Generic;
@@ -9,6 +8,7 @@ using System.Reflection;
 
 namespace UnityEngine;
 
+#pragma warning disable CS0660, CS0661
 public class Object
 {
     public string name;
@@ -18,12 +18,9 @@ public class Object
     public static bool operator ==(Object a, Object b) => a is null || a.destroyed ? b is null || b.destroyed : ReferenceEquals(a, b);
     public static bool operator !=(Object a, Object b) => !(a == b);
     public static implicit operator bool(Object o) => o != null;
-    public override bool Equals(object o) => base.Equals(o);
-    public override int GetHashCode() => base.GetHashCode();
 
     public static T Instantiate<T>(T original) where T : Object => (T)(Object)(original as GameObject).Clone(null);
 
-    // Takes effect at the end of the frame.
     public static void Destroy(Object obj)
     {
         if (obj)
@@ -42,7 +39,6 @@ public class Object
 
     public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
 
-    // Live objects only; disabled components are included.
     public static T[] FindObjectsOfType<T>() where T : Object => Host.objects.SelectMany(o => o.components).OfType<T>().ToArray();
 }
 
@@ -102,10 +98,10 @@ public sealed class GameObject : Object
         return primitive;
     }
 
-    // Copies the object with its children and components; the copies are not yet started.
+    // Copies children and components too; the copies are not yet started.
     internal GameObject Clone(Transform parent)
     {
-        var copy = new GameObject(parent == null ? name + "(Clone)" : name) { tag = tag, layer = layer };
+        var copy = new GameObject(name) { tag = tag, layer = layer };
         var to = copy.transform;
         (to.localPosition, to.localRotation, to.localScale) = (transform.localPosition, transform.localRotation, transform.localScale);
         to.parentTransform = parent;
@@ -135,7 +131,6 @@ public class Component : Object
 
     public T GetComponent<T>() where T : class => gameObject.GetComponent<T>();
 
-    // Self first, then the children depth first.
     public T GetComponentInChildren<T>() where T : class =>
         GetComponent<T>() ?? transform.children.Select(c => c.GetComponentInChildren<T>()).FirstOrDefault(c => c != null);
 
@@ -164,7 +159,6 @@ public class Behaviour : Component
     public bool enabled = true;
     internal bool started;
 
-    // What the host does before the first frame of an enabled behaviour.
     internal virtual void OnHostStart() { }
 }
 
@@ -207,17 +201,14 @@ public class Transform : Component
     public Vector3 right => rotation * Vector3.right;
     public Vector3 up => rotation * Vector3.up;
 
-    // About the local axis.
     public void Rotate(Vector3 axis, float angle) => localRotation *= Quaternion.AngleAxis(angle, axis);
 
-    // Keeps the world position and rotation, as Unity does by default.
+    // Keeps the local values.
     public void SetParent(Transform newParent)
     {
-        var (worldPosition, worldRotation) = (position, rotation);
         parentTransform?.children.Remove(this);
         parentTransform = newParent;
         newParent?.children.Add(this);
-        (position, rotation) = (worldPosition, worldRotation);
     }
 }
 
