@@ -42,19 +42,17 @@ public class DialogSystem : MonoBehaviour
         if (currDialog == null)
             return;
 
-        DialogsCanvas.enabled = true;
-        lineIdx = -1;
-        MoveToNextLine();
-
         if (freezePlayer)
         {
             foreach (var player in FindObjectsOfType<PlayerMovement>())
                 player.enabled = false;
         }
 
-        // This is stored only after the first line is shown; for a dialog with no lines,
-        // HideDialog has already run, so this callback waits for the next HideDialog.
         this.onCompleted = onCompleted;
+
+        DialogsCanvas.enabled = true;
+        lineIdx = -1;
+        MoveToNextLine();
     }
 
     public void HideDialog()
