@@ -161,14 +161,14 @@ public class Collider : Component
     public bool enabled = true;
 
     internal virtual Vector3 Size => transform.lossyScale;
-    internal Vector3 Min => transform.position - Size / 2f;
-    internal Vector3 Max => transform.position + Size / 2f;
+    internal (Vector3 min, Vector3 max) Box => (transform.position - Size / 2f, transform.position + Size / 2f);
 
     internal bool Overlaps(Collider other)
     {
+        var ((min, max), (otherMin, otherMax)) = (Box, other.Box);
         for (int i = 0; i < 3; i++)
         {
-            if (Min[i] >= other.Max[i] || other.Min[i] >= Max[i])
+            if (min[i] >= otherMax[i] || otherMin[i] >= max[i])
                 return false;
         }
         return true;
@@ -177,10 +177,11 @@ public class Collider : Component
     // Where the segment enters this box, as a fraction of it.
     internal float Entry(Vector3 start, Vector3 end)
     {
+        var (min, max) = Box;
         float enter = float.NegativeInfinity, exit = float.PositiveInfinity;
         for (int i = 0; i < 3; i++)
         {
-            float a = (Min[i] - start[i]) / (end[i] - start[i]), b = (Max[i] - start[i]) / (end[i] - start[i]);
+            float a = (min[i] - start[i]) / (end[i] - start[i]), b = (max[i] - start[i]) / (end[i] - start[i]);
             if (float.IsNaN(a) || float.IsNaN(b))
                 return float.PositiveInfinity;
             enter = Math.Max(enter, Math.Min(a, b));
