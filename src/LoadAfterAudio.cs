@@ -13,7 +13,7 @@ public class LoadAfterAudio : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-        if (audioSrc.time >= audioSrc.clip.length || Input.GetKeyDown(KeyCode.Return))
+        if (!audioSrc.isPlaying || Input.GetKeyDown(KeyCode.Return))
             SceneManager.LoadScene(SceneName);
 	}
 }

@@ -54,13 +54,14 @@ public class AudioSource : Behaviour
             Play();
     }
 
-    // Stops at the clip's end, leaving time there.
+    // Stops at the clip's end and rewinds time to 0, as the engine does.
     internal void Advance(float deltaTime)
     {
         if (isPlaying && clip != null)
         {
-            time = Math.Min(time + deltaTime, clip.length);
+            time += deltaTime;
             isPlaying = time < clip.length;
+            time = isPlaying ? time : 0f;
         }
     }
 }
