@@ -245,10 +245,10 @@ public static class Physics
     {
         hitInfo = default;
         var nearest = float.PositiveInfinity;
-        foreach (var collider in Object.FindObjectsOfType<Collider>())
+        foreach (var collider in Object.FindObjectsOfType<Collider>().Where(c => c.enabled && (layerMask & 1 << c.gameObject.layer) != 0))
         {
             var entry = collider.Entry(start, end);
-            if (collider.enabled && (layerMask & 1 << collider.gameObject.layer) != 0 && entry < nearest)
+            if (entry < nearest)
                 (nearest, hitInfo.collider) = (entry, collider);
         }
         return hitInfo.collider != null;
