@@ -1,5 +1,5 @@
 /*
- * Player, light and camera (J9-J16), driven by held input and frames.
+ * Player, light and camera, driven by held input and frames.
  */
 using System;
 using UnityEngine;

@@ -1,5 +1,5 @@
 /*
- * Scenes, UI, audio and drawing (J17-J25).
+ * Scenes, UI, audio and drawing.
  */
 using System.IO;
 using System.Linq;

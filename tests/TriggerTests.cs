@@ -1,5 +1,5 @@
 /*
- * Triggers and actions (J1-J8), reached by the player as in play.
+ * Triggers and actions, reached by the player as in play.
  */
 using System;
 using UnityEngine;
