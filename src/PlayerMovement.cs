@@ -15,7 +15,6 @@ public class PlayerMovement : MonoBehaviour
     private float capRadius;
     private RaycastHit hit;
     private Animator anim;
-    private bool magic;
 
     void Start()
     {
@@ -41,12 +40,12 @@ public class PlayerMovement : MonoBehaviour
         if (LastDir == Direction.Left)
             checkDir *= -1f;
 
-        var spherePos = transform.position;
-        spherePos.y += 0.88f;
+        var lineStart = transform.position;
+        lineStart.y += 0.88f;
 
         // The line runs one capsule radius ahead at chest height and ignores the Corner, Pushable
         // and Player layers, and also trigger colliders, so none of them block movement.
-        if (!Physics.Linecast(spherePos, spherePos + checkDir * capRadius, out hit,
+        if (!Physics.Linecast(lineStart, lineStart + checkDir * capRadius, out hit,
             ~LayerMask.GetMask("Corner", "Pushable", "Player"))
             || hit.collider == null || hit.collider.isTrigger)
         {
@@ -68,14 +67,14 @@ public class PlayerMovement : MonoBehaviour
             body.velocity = vel;
         }
 
-        spherePos.y -= 0.6f;
+        lineStart.y -= 0.6f;
         var mask = LayerMask.GetMask("Growable");
-        if ((Input.GetKey(KeyCode.R) || Input.GetKey(KeyCode.F)))
+        if (Input.GetKey(KeyCode.R) || Input.GetKey(KeyCode.F))
         {
             if (
-                Physics.Linecast(spherePos, spherePos + checkDir * 2, out hit, mask)
+                Physics.Linecast(lineStart, lineStart + checkDir * 2, out hit, mask)
                 ||
-                Physics.Linecast(spherePos, spherePos + Vector3.down, out hit, mask)
+                Physics.Linecast(lineStart, lineStart + Vector3.down, out hit, mask)
                 )
             {
                 var cy = hit.collider.gameObject.GetComponent<GrowingCylinder>();
