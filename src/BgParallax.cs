@@ -16,8 +16,8 @@ public class BgParallax : MonoBehaviour
     {
         cam = Camera.main;
         rectTrans = (RectTransform)transform;
-        Texture2D Sprite = GetComponent<UnityEngine.UI.Image>().sprite.texture;
-        imageHeight = (float)Sprite.height / Sprite.width * rectTrans.rect.width;
+        Texture2D texture = GetComponent<Image>().sprite.texture;
+        imageHeight = (float)texture.height / texture.width * rectTrans.rect.width;
         canvasHeight = (transform.parent as RectTransform).rect.height;
     }
 
