@@ -130,15 +130,15 @@ public class ModelTiler : MonoBehaviour
 		{
 			for (int y = 0; y < countY; y++)
 			{
-				var temp = baseMtx;
+				var tileMtx = baseMtx;
 				var basePos = horzDir * x * UnitSize.x + vertDir * y * UnitSize.y;
                 
 				// Adds the tile offset to the translation column; for example, tile (2,1) with a
 				// UnitSize of one moves two units along right and one along up.
-				temp.SetColumn(3, temp.GetColumn(3) + (Vector4)basePos);
+				tileMtx.SetColumn(3, tileMtx.GetColumn(3) + (Vector4)basePos);
 
 				var block = propBlocks[randIdx[x, y]];
-				Graphics.DrawMesh(Mesh, temp, Material, gameObject.layer, null, 0, block, true, true);
+				Graphics.DrawMesh(Mesh, tileMtx, Material, gameObject.layer, null, 0, block, true, true);
 			}
 		}
 	}
