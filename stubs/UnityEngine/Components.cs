@@ -164,12 +164,11 @@ public class Collider : Component
     internal virtual Vector3 Size => transform.lossyScale;
     internal (Vector3 min, Vector3 max) Box => (transform.position - Size / 2f, transform.position + Size / 2f);
 
-    internal bool Overlaps(Collider other)
+    internal static bool Overlaps((Vector3 min, Vector3 max) a, (Vector3 min, Vector3 max) b)
     {
-        var ((min, max), (otherMin, otherMax)) = (Box, other.Box);
         for (int i = 0; i < 3; i++)
         {
-            if (min[i] >= otherMax[i] || otherMin[i] >= max[i])
+            if (a.min[i] >= b.max[i] || b.min[i] >= a.max[i])
                 return false;
         }
         return true;
